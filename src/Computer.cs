@@ -8,7 +8,7 @@ public class Computer : MonoBehaviour
     private string typingSound;
     EventInstance instance;
 
-    private Transform typingPosition;
+    private UnityEngine.Transform typingPosition;
     private bool used = false;
 
     private void Awake()

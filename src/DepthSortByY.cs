@@ -4,7 +4,7 @@ using UnityEngine;
 public class DepthSortByY : MonoBehaviour
 {
     [SerializeField]
-    private Transform sortPivot;
+    private UnityEngine.Transform sortPivot;
     [SerializeField]
     private int baseSortingOrder;
     [SerializeField]

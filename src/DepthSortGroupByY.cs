@@ -5,7 +5,7 @@ using UnityEngine.Rendering;
 public class DepthSortGroupByY : MonoBehaviour
 {
     [SerializeField]
-    private Transform sortPivot;
+    private UnityEngine.Transform sortPivot;
     [SerializeField]
     private int baseSortingOrder;
     [SerializeField]

@@ -15,7 +15,7 @@ public class MaskedBullet : MonoBehaviour
     private Sprite blueProjectileSprite;
 
     private MaskColors maskColors;
-    private Transform ownerRoot;
+    private UnityEngine.Transform ownerRoot;
     private bool initialized;
 
     private MaskManager maskManager;
@@ -60,7 +60,7 @@ public class MaskedBullet : MonoBehaviour
     /// Initialize must run just after Instantiate; it sets the colour, sprite, velocity and
     /// lifetime, then applies the current mask.
     /// </summary>
-    public void Initialize(Transform owner, MaskColors mask, Vector2 velocity)
+    public void Initialize(UnityEngine.Transform owner, MaskColors mask, Vector2 velocity)
     {
         ownerRoot = owner;
         maskColors = mask;

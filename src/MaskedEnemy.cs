@@ -23,7 +23,7 @@ public class MaskedEnemy : MonoBehaviour
 
     [Header("Shooting Settings")]
     [SerializeField]
-    private Transform firePoint;
+    private UnityEngine.Transform firePoint;
     [SerializeField]
     private GameObject projectilePrefab;
     [SerializeField]
@@ -44,7 +44,7 @@ public class MaskedEnemy : MonoBehaviour
     private Renderer objectRenderer;
     private Collider2D[] objectColliders;
     private Rigidbody2D rb;
-    private Transform player;
+    private UnityEngine.Transform player;
 
     
     private void Awake()
