@@ -87,6 +87,12 @@ public abstract class SceneTest
         player.SetActive(true);
     }
 
+    protected void Walk(float x, float seconds)
+    {
+        input.OnMove(Input(new Vector2(x, 0)));
+        Host.Run(seconds);
+    }
+
     /// <summary>
     /// Puts on a lens through the player's input, once the switch cooldown has run out.
     /// </summary>

@@ -1,0 +1,134 @@
+using FMODUnity;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : SceneTest
+{
+    private readonly Sprite redShot = new Sprite();
+
+    /// <summary>
+    /// A red enemy with its bounds box, fire point and bullet prefab; facing 0 shoots towards -x.
+    /// </summary>
+    private MaskedEnemy Enemy(float x, float y, float facing = 0, float boundsHeight = 4)
+    {
+        GameObject zone = Make("Bounds", x, 0);
+        Box(zone, 1, boundsHeight).enabled = false;
+        zone.SetActive(true);
+
+        GameObject prefab = Make("Bullet");
+        prefab.AddComponent<SpriteRenderer>();
+        prefab.AddComponent<Rigidbody2D>();
+        Box(prefab, 0.2f, 0.2f, true);
+        Host.Set(prefab.AddComponent<MaskedBullet>(), "redProjectileSprite", redShot);
+
+        GameObject enemy = Make("Enemy", x, y);
+        GameObject firePoint = Make("FirePoint", x - 0.5f, y, enemy);
+        firePoint.transform.rotation = Quaternion.Euler(0, 0, facing);
+        firePoint.SetActive(true);
+        enemy.AddComponent<SpriteRenderer>();
+        enemy.AddComponent<Rigidbody2D>();
+        Box(enemy);
+        MaskedEnemy masked = enemy.AddComponent<MaskedEnemy>();
+        Host.Set(masked, "maskColors", MaskColors.Red);
+        Host.Set(masked, "movementBounds", zone.GetComponent<BoxCollider2D>());
+        Host.Set(masked, "firePoint", firePoint.transform);
+        Host.Set(masked, "projectilePrefab", prefab);
+        Host.Set(masked, "FireSoundRoute", "event:/Fire");
+        enemy.SetActive(true);
+        return masked;
+    }
+
+    [Fact]
+    public void AnEnemyAppearsInItsColourFollowsThePlayerShootsAndKillsOnTouch()
+    {
+        Player();
+        MaskedEnemy enemy = Enemy(3, 1.5f, facing: 180);
+        Host.Run(1f);
+        Assert.False(enemy.GetComponent<SpriteRenderer>().enabled || enemy.GetComponent<BoxCollider2D>().enabled);
+        Assert.Empty(RuntimeManager.OneShots);
+
+        Wear(MaskColors.Red);
+        Host.Run(2f);
+        Assert.True(enemy.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(-0.5f, enemy.transform.position.y, 1);
+        Assert.Equal(new[] { "event:/Fire" }, RuntimeManager.OneShots);
+        Assert.Equal(5f, Object.FindFirstObjectByType<MaskedBullet>().GetComponent<Rigidbody2D>().linearVelocity.x);
+
+        Walk(1, 1.5f);
+        Assert.True(player.transform.position.x < -8);
+    }
+
+    [Fact]
+    public void ABulletOfTheLensColourFliesAtThePlayerAndKillsIt()
+    {
+        Player();
+        Enemy(6, 0);
+        Wear(MaskColors.Red);
+        Host.Run(0.3f);
+        MaskedBullet bullet = Object.FindFirstObjectByType<MaskedBullet>();
+        Assert.Same(redShot, bullet.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(-5f, bullet.GetComponent<Rigidbody2D>().linearVelocity.x);
+        Assert.True(bullet.GetComponent<SpriteRenderer>().enabled);
+
+        Host.Run(1.5f);
+        Assert.Equal(-10f, player.transform.position.x);
+        Assert.True(bullet == null);
+    }
+
+    [Fact]
+    public void ABulletIsHarmlessOnceItsColourIsTakenOff()
+    {
+        Player();
+        Enemy(6, 0);
+        Wear(MaskColors.Red);
+        Host.Run(0.3f);
+        MaskedBullet bullet = Object.FindFirstObjectByType<MaskedBullet>();
+        input.OnColorClear(Input());
+        Host.Run(0.7f);
+        input.OnColorClear(Input());
+        Host.Run(0.5f);
+
+        Assert.False(bullet.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(0f, player.transform.position.x);
+        Assert.True(bullet.transform.position.x < -0.5f);
+    }
+
+    [Fact]
+    public void ABulletPassesItsShooterAndTriggersThenEndsOnAWallOrAfterItsLifetime()
+    {
+        Player(0, 5);
+        Enemy(6, 0, boundsHeight: 0.2f);
+        GameObject checkpoint = Make("Checkpoint", 3, 0), wall = Make("Wall", 1, 0);
+        Box(checkpoint, 1, 1, true);
+        Box(wall);
+        checkpoint.SetActive(true);
+        wall.SetActive(true);
+        Wear(MaskColors.Red);
+        Host.Run(0.3f);
+        MaskedBullet first = Object.FindFirstObjectByType<MaskedBullet>();
+        Host.Run(0.6f);
+        Assert.True(first.transform.position.x < 3);
+        Host.Run(0.4f);
+        Assert.True(first == null);
+
+        wall.SetActive(false);
+        Host.Run(1f);
+        MaskedBullet second = Object.FindFirstObjectByType<MaskedBullet>();
+        Host.Run(4.8f);
+        Assert.True(second != null);
+        Host.Run(0.3f);
+        Assert.True(second == null);
+    }
+
+    [Fact]
+    public void AnEnemyStaysInsideItsBoundsAndHoldsFireBeyondFireDistance()
+    {
+        Player(0, -8);
+        Host.Set(Enemy(3, 0), "FireDistance", 5f);
+        Wear(MaskColors.Red);
+        Host.Run(3f);
+
+        Assert.InRange(Object.FindFirstObjectByType<MaskedEnemy>().transform.position.y, -1.951f, -1.9f);
+        Assert.Empty(RuntimeManager.OneShots);
+    }
+}
