@@ -1,48 +1,20 @@
 using FMODUnity;
 using UnityEngine;
 using Xunit;
+using static Scenes;
 
 public class EnemyTests : SceneTest
 {
     private readonly Sprite redShot = new Sprite();
 
-    /// <summary>
-    /// A red enemy with its bounds box, fire point and bullet prefab; facing 0 shoots towards -x.
-    /// </summary>
-    private MaskedEnemy Enemy(float x, float y, float facing = 0, float boundsHeight = 4)
-    {
-        GameObject zone = Make("Bounds", x, 0);
-        Box(zone, 1, boundsHeight).enabled = false;
-        zone.SetActive(true);
-
-        GameObject prefab = Make("Bullet");
-        prefab.AddComponent<SpriteRenderer>();
-        prefab.AddComponent<Rigidbody2D>();
-        Box(prefab, 0.2f, 0.2f, true);
-        Host.Set(prefab.AddComponent<MaskedBullet>(), "redProjectileSprite", redShot);
-
-        GameObject enemy = Make("Enemy", x, y);
-        GameObject firePoint = Make("FirePoint", x - 0.5f, y, enemy);
-        firePoint.transform.rotation = Quaternion.Euler(0, 0, facing);
-        firePoint.SetActive(true);
-        enemy.AddComponent<SpriteRenderer>();
-        enemy.AddComponent<Rigidbody2D>();
-        Box(enemy);
-        MaskedEnemy masked = enemy.AddComponent<MaskedEnemy>();
-        Host.Set(masked, "maskColors", MaskColors.Red);
-        Host.Set(masked, "movementBounds", zone.GetComponent<BoxCollider2D>());
-        Host.Set(masked, "firePoint", firePoint.transform);
-        Host.Set(masked, "projectilePrefab", prefab);
-        Host.Set(masked, "FireSoundRoute", "event:/Fire");
-        enemy.SetActive(true);
-        return masked;
-    }
+    private MaskedEnemy Enemy(float x, float y, float facing = 0, float boundsHeight = 4) =>
+        Scenes.BuildEnemy(x, y, facing, boundsHeight, redShot);
 
     [Fact]
     public void AnEnemyAppearsInItsColourFollowsThePlayerShootsAndKillsOnTouch()
     {
         Player();
-        MaskedEnemy enemy = Enemy(3, 1.5f, facing: 180);
+        MaskedEnemy enemy = Enemy(3, 0.5f, facing: 180);
         Host.Run(1f);
         Assert.False(enemy.GetComponent<SpriteRenderer>().enabled || enemy.GetComponent<BoxCollider2D>().enabled);
         Assert.Empty(RuntimeManager.OneShots);
@@ -54,8 +26,7 @@ public class EnemyTests : SceneTest
         Assert.Equal(new[] { "event:/Fire" }, RuntimeManager.OneShots);
         Assert.Equal(5f, Object.FindFirstObjectByType<MaskedBullet>().GetComponent<Rigidbody2D>().linearVelocity.x);
 
-        Walk(1, 1.5f);
-        Assert.True(player.transform.position.x < -8);
+        Assert.Equal(-10f, WalkUntilSentBack(1.5f));
     }
 
     [Fact]

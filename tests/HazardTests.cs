@@ -3,6 +3,7 @@ using FMODUnity;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using Xunit;
+using static Scenes;
 
 public class HazardTests : SceneTest
 {
@@ -73,8 +74,7 @@ public class HazardTests : SceneTest
         Assert.Contains(ray.GetComponent<SpriteRenderer>().sprite, move.RayTexture);
         Assert.True(RuntimeManager.Instances.Single(i => i.path == "event:/Ray").playing);
 
-        Walk(1, 2.5f);
-        Assert.True(player.transform.position.x < -5);
+        Assert.Equal(-10f, WalkUntilSentBack(2.5f));
     }
 
     [Fact]

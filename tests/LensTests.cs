@@ -2,6 +2,7 @@ using FMODUnity;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 using Xunit;
+using static Scenes;
 
 public class LensTests : SceneTest
 {
@@ -42,7 +43,8 @@ public class LensTests : SceneTest
         Assert.Equal(MaskColors.Green, seen);
         Assert.Equal(new Vector3(0, 1, 0), filter.GetVector("_ColorFilter"));
         Assert.True(overlay.activeSelf);
-        Assert.Equal(("event:/Mask", 2f, true), (RuntimeManager.Instances[^1].path, RuntimeManager.Instances[^1].volume, RuntimeManager.Instances[^1].playing));
+        FMOD.Studio.EventInstance sound = RuntimeManager.Instances[^1];
+        Assert.Equal(("event:/Mask", 2f, true), (sound.path, sound.volume, sound.playing));
         Assert.False(RuntimeManager.Instances[^2].playing);
         Assert.Equal(1.5f, icons.transform.Find("Green").localScale.x);
         Assert.Equal(1f, icons.transform.Find("White").localScale.x);

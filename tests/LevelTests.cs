@@ -1,6 +1,7 @@
 using FMODUnity;
 using UnityEngine;
 using Xunit;
+using static Scenes;
 
 public class LevelTests : SceneTest
 {
@@ -11,15 +12,6 @@ public class LevelTests : SceneTest
         o.AddComponent<T>();
         o.SetActive(true);
         return o;
-    }
-
-    private static void BuildComputer(float h = 1)
-    {
-        GameObject computer = Make("Computer", 3, 0);
-        Box(computer, 1, h, true);
-        Host.Set(computer.AddComponent<Computer>(), "typingSound", "event:/Typing");
-        Make("TypingPosition", 3, 1, computer).SetActive(true);
-        computer.SetActive(true);
     }
 
     private static void Ray(float x)
@@ -35,10 +27,8 @@ public class LevelTests : SceneTest
         Player();
         GameObject checkpoint = Trigger<NewRespawnPoint>("Checkpoint", 2);
         Ray(5);
-        Walk(1, 2.1f);
-
+        Assert.Equal(2f, WalkUntilSentBack(2.5f));
         Assert.Same(checkpoint.transform, player.GetComponent<DeathAndRespawn>().RespawnPoint);
-        Assert.InRange(player.transform.position.x, 2f, 2.2f);
     }
 
     [Fact]
@@ -55,7 +45,7 @@ public class LevelTests : SceneTest
     [Fact]
     public void UsingTheComputerTypesThenLoadsTheNextLevel()
     {
-        BuildComputer();
+        BuildComputer(3);
         Player();
         Walk(1, 1.2f);
 
@@ -77,7 +67,7 @@ public class LevelTests : SceneTest
     [Fact]
     public void TheComputerIsUsedOnlyOnce()
     {
-        BuildComputer(3);
+        BuildComputer(3, 3);
         Player();
         Walk(1, 1.2f);
         player.GetComponent<InteractComputer>().EnableInput();

@@ -2,6 +2,7 @@ using FMODUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 public class MenuTests : SceneTest
 {

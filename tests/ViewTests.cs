@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
+using static Scenes;
 
 public class ViewTests : SceneTest
 {
