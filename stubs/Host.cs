@@ -126,6 +126,10 @@ namespace UnityEngine
             }
         }
 
+        // The components of type T on the objects active in the scene.
+        internal static IEnumerable<T> Active<T>() =>
+            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
+
         private static IEnumerable<MonoBehaviour> Live() =>
             objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray()).Where(b => b.on);
 

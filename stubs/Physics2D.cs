@@ -117,15 +117,14 @@ namespace UnityEngine
         }
 
         private static List<Collider2D> Colliders() =>
-            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>())
-                .Where(c => c.enabled).ToList();
+            Host.Active<Collider2D>().Where(c => c.enabled).ToList();
 
         private static bool Dynamic(Collider2D c) => c.GetComponent<Rigidbody2D>()?.bodyType == RigidbodyType2D.Dynamic;
 
         // One fixed step: bodies move, then boxes that began, kept or stopped overlapping are told.
         internal static void Step()
         {
-            foreach (Rigidbody2D rb in Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D rb in Host.Active<Rigidbody2D>().ToList())
             {
                 if (rb.target is Vector2 target)
                 {

@@ -21,7 +21,7 @@ namespace UnityEngine
         public static void Destroy(GameObject obj, float t = 0f) => Host.Destroy(obj, t);
 
         public static T FindFirstObjectByType<T>() where T : Component =>
-            Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            Host.Active<T>().FirstOrDefault();
 
         /// <summary>
         /// The clone copies the original's components with their fields, enters the scene active and
