@@ -34,6 +34,11 @@ public class CameraMovement : MonoBehaviour
         CameraSoundInstance.start();
      
     }
+    private void OnDestroy()
+    {
+        CameraSoundInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+        CameraSoundInstance.release();
+    }
     /// <summary>
     /// Called by Maskable: true fades the loop out when the camera is masked, false starts it
     /// again.

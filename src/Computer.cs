@@ -18,12 +18,14 @@ public class Computer : MonoBehaviour
 
     public void PlaySound()
     {
+        StopSound();
         instance = RuntimeManager.CreateInstance(typingSound);
         instance.start();
     }
     public void StopSound()
     {
         instance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        instance.release();
     }
 
     private void OnTriggerEnter2D(Collider2D other)

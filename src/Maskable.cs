@@ -55,7 +55,7 @@ public class Maskable : MonoBehaviour
             activeMask != MaskColors.None &&
             (maskColors & activeMask) != 0;
 
-        bool solid = !sameMask;
+        bool solid = !sameMask || !intangibleWhenMatched;
 
         if (IsSolid != solid)
         {

@@ -62,7 +62,7 @@ public class MaskedBullet : MonoBehaviour
     /// </summary>
     public void Initialize(UnityEngine.Transform owner, MaskColors mask, Vector2 velocity)
     {
-        ownerRoot = owner;
+        ownerRoot = owner.root;
         maskColors = mask;
 
         // A colour with no case here, such as a mixed flag value, keeps the prefab's own sprite.

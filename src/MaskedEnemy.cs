@@ -236,10 +236,12 @@ public class MaskedEnemy : MonoBehaviour
     [SerializeField]
     private float FireVolume = 0.5f;
     EventInstance FireSoundInstance;
+    private void OnDestroy()
+    {
+        FireSoundInstance.release();
+    }
     private void Fire()
     {
-        RuntimeManager.PlayOneShot(FireSoundRoute, transform.position);
-
         if (FireSoundInstance.isValid())
         {
             FireSoundInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);

@@ -44,6 +44,12 @@ public class MoveRay : MonoBehaviour
         RaySoundInstance.start();
     }
 
+    private void OnDestroy()
+    {
+        RaySoundInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        RaySoundInstance.release();
+    }
+
     void Update()
     {
 
@@ -87,8 +93,8 @@ public class MoveRay : MonoBehaviour
 
         GetComponent<SpriteRenderer>().sprite = RayTexture[RandomRayTexture];
 
-        // Direction flips once the offset reaches MovementRange; one frame's overshoot is not
-        // clamped back.
+        // Direction turns back toward the start once the offset reaches MovementRange; one frame's
+        // overshoot is not clamped back.
         HasMovedOutOfRange();
 
     }
@@ -115,7 +121,7 @@ public class MoveRay : MonoBehaviour
             if (Mathf.Abs(transform.position.y - InitialPosition.y) >= MovementRange)
             {
 
-                MovementPositive = !MovementPositive;
+                MovementPositive = transform.position.y < InitialPosition.y;
 
             }
 
@@ -127,7 +133,7 @@ public class MoveRay : MonoBehaviour
             if (Mathf.Abs(transform.position.x - InitialPosition.x) >= MovementRange)
             {
 
-                MovementPositive = !MovementPositive;
+                MovementPositive = transform.position.x < InitialPosition.x;
 
             }
 

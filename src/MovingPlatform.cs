@@ -122,7 +122,7 @@ public class MovingPlatform : MonoBehaviour
                     direction *= -1;
                     // Steps back past the endpoint just reached: with 4 waypoints index 4 becomes
                     // 2.
-                    currentWaypointIndex += direction * 2;
+                    currentWaypointIndex = Mathf.Clamp(currentWaypointIndex + direction * 2, 0, waypoints.Length - 1);
                 }
             }
 

@@ -61,10 +61,9 @@ namespace FMODUnity
     public static class RuntimeManager
     {
         /// <summary>
-        /// Every instance created and every one-shot played, in order.
+        /// Every instance created, in order.
         /// </summary>
         public static readonly List<EventInstance> Instances = new List<EventInstance>();
-        public static readonly List<string> OneShots = new List<string>();
 
         public static EventInstance CreateInstance(string path)
         {
@@ -72,8 +71,6 @@ namespace FMODUnity
             Instances.Add(instance);
             return instance;
         }
-
-        public static void PlayOneShot(string path, Vector3 position) => OneShots.Add(path);
 
         public static void AttachInstanceToGameObject(EventInstance instance, GameObject gameObject, Rigidbody2D rigidBody)
         {

@@ -35,7 +35,6 @@ namespace UnityEngine
             ScenesAsked.Clear();
             Physics2D.contacts.Clear();
             FMODUnity.RuntimeManager.Instances.Clear();
-            FMODUnity.RuntimeManager.OneShots.Clear();
             unloadScene = false;
             QuitAsked = false;
             frame = 0;
@@ -56,11 +55,19 @@ namespace UnityEngine
             }
         }
 
-        public static void Frame()
+        /// <summary>
+        /// Runs one frame in which fixedSteps fixed steps fall due; more than one is a slow frame.
+        /// </summary>
+        public static void Frame(int fixedSteps = 1)
         {
-            frame++;
-            Send("FixedUpdate");
-            Physics2D.Step();
+            for (int n = fixedSteps; n > 0; n--)
+            {
+                frame++;
+                Time.deltaTime = Time.fixedDeltaTime;
+                Send("FixedUpdate");
+                Physics2D.Step();
+            }
+            Time.deltaTime = fixedSteps * Time.fixedDeltaTime;
             Send("Update");
             foreach (var r in routines.ToArray())
             {

@@ -291,8 +291,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float fixedDeltaTime => 0.02f;
-        // One fixed step falls due in every frame, so both steps are the same length.
-        public static float deltaTime => fixedDeltaTime;
+        // A fixed step inside FixedUpdate; in Update, the fixed steps that fell due in this frame.
+        public static float deltaTime { get; internal set; } = fixedDeltaTime;
         public static float time => (float)(Host.frame * (double)fixedDeltaTime);
     }
 
@@ -325,6 +325,7 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Sin(float f) => MathF.Sin(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static int RoundToInt(float f) => (int)MathF.Round(f);
 
         public static float MoveTowards(float current, float target, float maxDelta) =>

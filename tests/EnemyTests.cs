@@ -17,13 +17,14 @@ public class EnemyTests : SceneTest
         MaskedEnemy enemy = Enemy(3, 0.5f, facing: 180);
         Host.Run(1f);
         Assert.False(enemy.GetComponent<SpriteRenderer>().enabled || enemy.GetComponent<BoxCollider2D>().enabled);
-        Assert.Empty(RuntimeManager.OneShots);
+        Assert.DoesNotContain(RuntimeManager.Instances, i => i.path == "event:/Fire");
 
         Wear(MaskColors.Red);
         Host.Run(2f);
         Assert.True(enemy.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(-0.5f, enemy.transform.position.y, 1);
-        Assert.Equal(new[] { "event:/Fire" }, RuntimeManager.OneShots);
+        FMOD.Studio.EventInstance shot = Assert.Single(RuntimeManager.Instances, i => i.path == "event:/Fire");
+        Assert.Equal((0.5f, true), (shot.volume, shot.playing));
         Assert.Equal(5f, Object.FindFirstObjectByType<MaskedBullet>().GetComponent<Rigidbody2D>().linearVelocity.x);
 
         Assert.Equal(-10f, WalkUntilSentBack(1.5f));
@@ -68,7 +69,12 @@ public class EnemyTests : SceneTest
     public void ABulletPassesItsShooterAndTriggersThenEndsOnAWallOrAfterItsLifetime()
     {
         Player(0, 5);
-        Enemy(6, 0, boundsHeight: 0.2f);
+        // The shooter is wide enough to overlap its bullets and stands under a group object.
+        GameObject group = Make("Enemies");
+        group.SetActive(true);
+        MaskedEnemy enemy = Enemy(6, 0, boundsHeight: 0.2f);
+        enemy.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
+        enemy.transform.parent = group.transform;
         GameObject checkpoint = Make("Checkpoint", 3, 0), wall = Make("Wall", 1, 0);
         Box(checkpoint, 1, 1, true);
         Box(wall);
@@ -100,6 +106,6 @@ public class EnemyTests : SceneTest
         Host.Run(3f);
 
         Assert.InRange(Object.FindFirstObjectByType<MaskedEnemy>().transform.position.y, -1.951f, -1.9f);
-        Assert.Empty(RuntimeManager.OneShots);
+        Assert.DoesNotContain(RuntimeManager.Instances, i => i.path == "event:/Fire");
     }
 }

@@ -44,8 +44,13 @@ public class HazardTests : SceneTest
 
         Assert.InRange(angles.Min(), 142f, 146f);
         Assert.InRange(angles.Max(), 214f, 218f);
-        Assert.True(RuntimeManager.Instances.Single(i => i.path == "event:/Camera").playing);
+        FMOD.Studio.EventInstance sound = RuntimeManager.Instances.Single(i => i.path == "event:/Camera");
+        Assert.True(sound.playing);
         Assert.Equal(-10f, player.transform.position.x);
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Level2");
+        Host.Frame();
+        Assert.False(sound.playing || sound.isValid());
     }
 
     [Fact]
@@ -72,9 +77,25 @@ public class HazardTests : SceneTest
         Assert.InRange(xs.Min(), 1.97f, 2f);
         Assert.InRange(xs.Max(), 4f, 4.03f);
         Assert.Contains(ray.GetComponent<SpriteRenderer>().sprite, move.RayTexture);
-        Assert.True(RuntimeManager.Instances.Single(i => i.path == "event:/Ray").playing);
+        FMOD.Studio.EventInstance sound = RuntimeManager.Instances.Single(i => i.path == "event:/Ray");
+        Assert.True(sound.playing);
 
         Assert.Equal(-10f, WalkUntilSentBack(2.5f));
+        Object.Destroy(ray);
+        Host.Frame();
+        Assert.False(sound.playing || sound.isValid());
+    }
+
+    [Fact]
+    public void ARayThatOvershootsItsRangeInASlowFrameTurnsBack()
+    {
+        GameObject ray = Ray(3);
+        Host.Run(0.98f);
+        Host.Frame(10);
+        Assert.Equal(1.82f, ray.transform.position.x, 3);
+        Host.Run(0.2f);
+
+        Assert.Equal(2.02f, ray.transform.position.x, 3);
     }
 
     [Fact]

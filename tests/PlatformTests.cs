@@ -82,8 +82,6 @@ public class PlatformTests : SceneTest
         Player(0, -10);
         GameObject moving = Platform(true, 0, false, MaskColors.Red, 0, 0, 10, 0);
         GameObject paused = Platform(true, 0, true, MaskColors.Red, 0, 5, 10, 5);
-        // Still tangible, so only the platform itself lets its rider go.
-        Host.Set(moving.GetComponent<Maskable>(), "intangibleWhenMatched", false);
         GameObject rider = Crate(0, 0.9f), pausedRider = Crate(0, 5.9f);
         Wear(MaskColors.Red);
         float[] before = { moving.transform.position.x, rider.transform.position.x, paused.transform.position.x };
