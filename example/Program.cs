@@ -40,15 +40,7 @@ void RunUntilScene(string scene)
 }
 
 // Title menu.
-GameObject MenuButton(string name)
-{
-    GameObject button = Make(name);
-    button.AddComponent<Image>();
-    button.AddComponent<Button>();
-    button.SetActive(true);
-    return button;
-}
-GameObject play = MenuButton("ButtonPlay"), quit = MenuButton("ButtonQuit");
+GameObject play = BuildMenuButton("ButtonPlay"), quit = BuildMenuButton("ButtonQuit");
 GameObject title = Make("Menu");
 title.AddComponent<Image>();
 Menu menu = title.AddComponent<Menu>();

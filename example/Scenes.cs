@@ -35,6 +35,18 @@ public static class Scenes
     }
 
     /// <summary>
+    /// A title-menu button: its image and the Button whose onClick the menu is hooked to.
+    /// </summary>
+    public static GameObject BuildMenuButton(string name)
+    {
+        GameObject button = Make(name);
+        button.AddComponent<Image>();
+        button.AddComponent<Button>();
+        button.SetActive(true);
+        return button;
+    }
+
+    /// <summary>
     /// The player with its "Pivot", respawn point, and lens manager with the filter material, the
     /// filter overlay and the lens icons.
     /// </summary>

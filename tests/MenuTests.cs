@@ -12,8 +12,8 @@ public class MenuTests : SceneTest
 
     public MenuTests()
     {
-        play = Button("ButtonPlay");
-        quit = Button("ButtonQuit");
+        play = BuildMenuButton("ButtonPlay");
+        quit = BuildMenuButton("ButtonQuit");
         GameObject title = Make("Menu");
         Menu menu = title.AddComponent<Menu>();
         Host.Set(menu, "MenuMusicRoute", "event:/Menu");
@@ -33,15 +33,6 @@ public class MenuTests : SceneTest
         quit.GetComponent<Button>().onClick.AddListener(menu.exitGame);
         title.SetActive(true);
         Host.Run(0.3f);
-    }
-
-    private static GameObject Button(string name)
-    {
-        GameObject button = Make(name);
-        button.AddComponent<Image>();
-        button.AddComponent<Button>();
-        button.SetActive(true);
-        return button;
     }
 
     private Color Shown(GameObject button) => button.GetComponent<Image>().color;
