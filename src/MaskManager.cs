@@ -69,7 +69,7 @@ public class MaskManager : MonoBehaviour
 
         instance = this;
         // A white (1,1,1) filter leaves the scene untinted until a lens is chosen.
-        if (ColorFilterMaterial != null) ColorFilterMaterial.SetVector("_ColorFilter", new Vector3(1, 1, 1));
+        if (ColorFilterMaterial != null) ColorFilterMaterial.SetVector("_ColorFilter", Vector3.one);
 
         if (colorImagesParent != null)
         {
@@ -103,7 +103,7 @@ public class MaskManager : MonoBehaviour
     {
         ActiveMask &= ~mask;
         OnMaskChanged?.Invoke(ActiveMask);
-        ColorFilterMaterial.SetVector("_ColorFilter", new Vector3(1, 1, 1));
+        ColorFilterMaterial.SetVector("_ColorFilter", Vector3.one);
     }
 
     public void SetMask(MaskColors mask)
@@ -134,7 +134,7 @@ public class MaskManager : MonoBehaviour
                     break;
 
                 default:
-                    ColorFilterMaterial.SetVector("_ColorFilter", new Vector3(1, 1, 1));
+                    ColorFilterMaterial.SetVector("_ColorFilter", Vector3.one);
                     ChangeColor(MaskColors.None);
                     break;
             }
