@@ -9,17 +9,16 @@ public class PlayerInputController : MonoBehaviour
     private Move playerComponent;
 
     /// <summary>
-    /// Holds the latest stick value, not a position; it is reapplied every physics tick until a new
-    /// value arrives.
+    /// Holds the latest stick value; it is reapplied every physics tick until a new value arrives.
     /// </summary>
-    Vector2 playerPosition;
+    Vector2 moveInput;
 
     public bool PlayerAlive = true;
 
     public void OnMove(InputAction.CallbackContext context)
     {
 
-        playerPosition = context.ReadValue<Vector2>();
+        moveInput = context.ReadValue<Vector2>();
 
     }
 
@@ -68,7 +67,7 @@ public class PlayerInputController : MonoBehaviour
         if(playerComponent != null && PlayerAlive)
         {
 
-            playerComponent.MovePlayer(playerPosition);
+            playerComponent.MovePlayer(moveInput);
 
         }
 
