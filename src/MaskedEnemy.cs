@@ -160,7 +160,6 @@ public class MaskedEnemy : MonoBehaviour
 
     }
 
-    // ---------------- Deterministic drift (FixedUpdate) ----------------
     private void FixedUpdate()
     {
         if (pauseWhenInactive && !isActive)
@@ -197,7 +196,6 @@ public class MaskedEnemy : MonoBehaviour
 
     [SerializeField]
     private float FireDistance = 10f;
-    // ---------------- Shooting (still Update) ----------------
     private void Update()
     {
         if (!isActive)
